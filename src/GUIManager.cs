@@ -189,7 +189,7 @@ public class GUIManager : MonoBehaviour {
 				
 				Fade.StartAlphaFade( fadeColor, true, 2.0f, 0.2f, OnFadeFinish );
 				
-				AdMobPlugin.ShowBannerView();
+				GoogleMobileAdsPlugin.ShowBannerView();
 				
 				break;
 				
@@ -772,10 +772,32 @@ public class GUIManager : MonoBehaviour {
 		CheckSound();
 		
 		_currentGUI = MainGUI.MainMenu;
+		
+		SmartIAP.Instance().Purchased += OnPurchased;
 
 		StartCoroutine(showAds());
 	}
 
+	
+	/// <summary>
+	/// Takes SmartIAP's word that a product was bought or restored. More lives go to the restore
+	/// countdown, which brings the plane back.
+	/// </summary>
+	void OnPurchased(string productId){
+		
+		switch(productId){
+		case "com.veldaria.fighterjetx.fighterjet":
+			hasFighter = true;
+			break;
+		case "com.veldaria.fighterjetx.bomberjet":
+			hasBomber = true;
+			break;
+		case "com.veldaria.fighterjetx.morelives":
+			_managerGame.GotMoreLives();
+			currentUI = MainGUI.RestoreMenu;
+			break;
+		}
+	}
 	
 	IEnumerator showAds(){
 		yield return new WaitForSeconds(3f);
@@ -1301,8 +1323,6 @@ public class GUIManager : MonoBehaviour {
 				_managerAudio.PlayEffect(SoundEffect.Button);
 				
 				currentUI = MainGUI.GameMenu;
-				
-				_managerGame.StartGame();
 				
 			}
 			
