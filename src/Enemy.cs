@@ -93,8 +93,15 @@ public class Enemy : MonoBehaviour
 		
 		Bullet bullet = other.GetComponent<Bullet>();
 		Missile2 missile = other.GetComponent<Missile2>();
+		JetControl jet = other.GetComponent<JetControl>();
 		
-		if(missile && !missile.isEnemyMissile)
+		if(jet && jet.candetectCollision)
+		{
+			// Flying into the player, it blasts too, for no points.
+			EnemyManager.instance.BlastPlane(this);
+			return;
+		}
+		else if(missile && !missile.isEnemyMissile)
 		{
 			hits = strength;
 		}
