@@ -12,8 +12,20 @@ string line;
 while (!Host.quit && (line = Console.ReadLine()) != null)
 {
 	string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-	string argument = words.Length > 1 ? words[1] : string.Empty;
-	switch (words.FirstOrDefault())
+	try
+	{
+		Run(words.FirstOrDefault(), words.Length > 1 ? words[1] : string.Empty);
+	}
+	catch (Exception e) when (e is NullReferenceException || e is InvalidCastException || e is FormatException)
+	{
+		Console.WriteLine("no such button or number: " + line);
+	}
+}
+PlayerPrefs.Save();
+
+static void Run(string command, string argument)
+{
+	switch (command)
 	{
 		case null: break;
 		case "tap": Scene.Tap(argument); break;
@@ -27,4 +39,3 @@ while (!Host.quit && (line = Console.ReadLine()) != null)
 		default: Console.WriteLine("commands: tap NAME, swipe left|right, tilt X, wait SECONDS, back, suspend, resume, screen"); break;
 	}
 }
-PlayerPrefs.Save();

@@ -109,8 +109,8 @@ namespace UnityEngine
 		public static int seed { set { generator = new System.Random(value); } }
 		/// <summary>The max is left out.</summary>
 		public static int Range(int min, int max) { return min < max ? generator.Next(min, max) : min; }
-		/// <summary>Anywhere from min to max.</summary>
-		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
+		/// <summary>The max is included.</summary>
+		public static float Range(float min, float max) { return min + generator.Next(0, (1 << 24) + 1) / (float)(1 << 24) * (max - min); }
 	}
 
 	public static class Debug
