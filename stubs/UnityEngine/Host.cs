@@ -20,7 +20,7 @@ namespace UnityEngine
 		/// <summary>Starts an empty scene: every object of the last one is destroyed, time and input start over.</summary>
 		public static void Reset()
 		{
-			objects.ForEach(g => { g.destroyed = true; g.components.ForEach(c => c.destroyed = true); });
+			objects.ToList().ForEach(Object.DestroyImmediate);
 			objects.Clear();
 			touching.Clear();
 			errors.Clear();

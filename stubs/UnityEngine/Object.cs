@@ -54,10 +54,12 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object o)
 		{
 			if (o is GameObject g)
+			{
 				foreach (Transform child in g.transform) DestroyImmediate(child.gameObject);
-			if (o is GameObject go && go.transform.parent) go.transform.parent.children.Remove(go.transform);
+				if (g.transform.parent) g.transform.parent.children.Remove(g.transform);
+				g.components.ForEach(c => c.destroyed = true);
+			}
 			o.destroyed = true;
-			if (o is GameObject d) d.components.ForEach(c => c.destroyed = true);
 		}
 	}
 

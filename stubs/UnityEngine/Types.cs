@@ -29,7 +29,6 @@ namespace UnityEngine
 			Vector3 toTarget = target - current;
 			return toTarget.magnitude <= maxDistanceDelta ? target : current + toTarget.normalized * maxDistanceDelta;
 		}
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	/// <summary>Kept as Euler angles; turning a vector uses the yaw (Y) alone, all the game's turns being about Y.</summary>
