@@ -161,10 +161,20 @@ namespace UnityEngine
 			return b;
 		}
 
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+		// Looked up once a script type and name, since messages go out every frame.
+		MethodInfo Method(string methodName)
+		{
+			if (!methods.TryGetValue((GetType(), methodName), out MethodInfo method))
+				methods[(GetType(), methodName)] = method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			return method;
+		}
+
 		/// <summary>Calls a message method such as Update or OnTriggerEnter if this script has one, and logs what it throws, as Unity does.</summary>
 		internal void Send(string message, params object[] args)
 		{
-			MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo method = Method(message);
 			if (method == null) return;
 			try { method.Invoke(this, args); }
 			catch (TargetInvocationException e) { Host.Fail(e.InnerException); }
@@ -172,8 +182,7 @@ namespace UnityEngine
 
 		public void StartCoroutine(string methodName)
 		{
-			IEnumerator routine = (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null);
-			Run(new Routine { body = routine, name = methodName });
+			Run(new Routine { body = (IEnumerator)Method(methodName).Invoke(this, null), name = methodName });
 		}
 
 		// A compiler-made iterator's type is named after its method, so StopCoroutine(name) finds it however it was started.
