@@ -170,6 +170,16 @@ public static class Scene
 		Host.Frame();
 	}
 
+	/// <summary>The looping track playing, or none.</summary>
+	public static string Music
+	{
+		get
+		{
+			AudioSource music = Object.FindObjectsOfType<AudioSource>().FirstOrDefault(s => s.loop && s.isPlaying);
+			return music ? music.clip.name : "none";
+		}
+	}
+
 	/// <summary>What a player would see: the screen, the shown texts and textures, the music and any ad on show.</summary>
 	public static string Describe()
 	{
@@ -178,8 +188,7 @@ public static class Scene
 			lines.Add("  " + text.name + ": " + text.text);
 		IEnumerable<GUITexture> shown = Object.FindObjectsOfType<GUITexture>().Where(t => t.enabled && t.gameObject.activeInHierarchy && t.texture);
 		lines.Add("  shown: " + string.Join(", ", shown.Select(t => t.name == t.texture.name ? t.name : t.name + "=" + t.texture.name)));
-		AudioSource music = Object.FindObjectsOfType<AudioSource>().FirstOrDefault(s => s.loop && s.isPlaying);
-		lines.Add("  music: " + (music ? music.clip.name : "none"));
+		lines.Add("  music: " + Music);
 		if (Chartboost.CBBinding.showing != null) lines.Add("  ad: " + Chartboost.CBBinding.showing);
 		return string.Join(Environment.NewLine, lines);
 	}

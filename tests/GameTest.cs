@@ -50,14 +50,7 @@ public abstract class GameTest : IDisposable
 		Wait(1.1f);
 	}
 
-	protected static string Music
-	{
-		get
-		{
-			AudioSource music = Object.FindObjectsOfType<AudioSource>().FirstOrDefault(s => s.loop && s.isPlaying);
-			return music ? music.clip.name : "none";
-		}
-	}
+	protected static string Music { get { return Scene.Music; } }
 
 	protected static string LastEffect { get { return Object.FindObjectsOfType<AudioSource>().Single(s => !s.loop).lastOneShot.name; } }
 
