@@ -133,8 +133,8 @@ public class GUIManager : MonoBehaviour {
 					ActivateChildren( congratsMenu, false );
 				}
 				
-				else if(restoredLiife){
-					restoredLiife = false;
+				else if(restoredLife){
+					restoredLife = false;
 					ActivateChildren( restorationMenu, false );
 					_managerGame.ReSpawnPlayer();
 				}
@@ -449,7 +449,7 @@ public class GUIManager : MonoBehaviour {
 	
 	AudioManager _managerAudio;
 	
-	private bool resuming,goingFromGame,replaying,changingPlane, continuing, isOverMenu, restoredLiife;
+	private bool resuming,goingFromGame,replaying,changingPlane, continuing, isOverMenu, restoredLife;
 	
 	private bool alertShown;
 	
@@ -488,7 +488,7 @@ public class GUIManager : MonoBehaviour {
 	Rect viewRect, scrollRect;
 	bool canScroll;
 	
-	bool canLauchMissile;
+	bool canLaunchMissile;
 	int _missileCount;
 	bool _hasFighter, _hasBomber;
 	
@@ -518,14 +518,14 @@ public class GUIManager : MonoBehaviour {
 			// disables launching and hides the count. Between 1 and 19 only the text is updated.
 			if(_missileCount > 19){
 				
-				canLauchMissile = true;
+				canLaunchMissile = true;
 				
 			}
 			else if(_missileCount == 0){
 				
 				missile.color = new Color(temp.r,temp.g,temp.b,0.2f);
 				
-				canLauchMissile = false;
+				canLaunchMissile = false;
 				
 				missileCountText.enabled = false;
 				
@@ -714,7 +714,7 @@ public class GUIManager : MonoBehaviour {
 			
 			j = 0;
 			
-			restoredLiife = true;
+			restoredLife = true;
 			
 			currentUI = MainGUI.GameMenu;
 			
@@ -883,19 +883,19 @@ public class GUIManager : MonoBehaviour {
 		
 		lastMissileFireTime = 0f;
 		
-		canLauchMissile = false;
+		canLaunchMissile = false;
 
 		switch(fighter){
 		case JetFighter.Stealth:
 			
-			canLauchMissile = false;
+			canLaunchMissile = false;
 			
 			break;
 		case JetFighter.Fighter:
 			
 				if(hasFighter){
 					
-					canLauchMissile = true;
+					canLaunchMissile = true;
 					
 					missile.enabled = true;
 					
@@ -919,7 +919,7 @@ public class GUIManager : MonoBehaviour {
 				
 					missile.enabled = true;
 					
-					canLauchMissile = true;
+					canLaunchMissile = true;
 					
 					// A count of 10000 stands in for unlimited missiles, so the count text stays
 					// hidden for this plane.
@@ -937,7 +937,7 @@ public class GUIManager : MonoBehaviour {
 			break;
 		}
 		
-		if(!canLauchMissile){
+		if(!canLaunchMissile){
 			
 			missile.enabled = false;
 			
@@ -1228,7 +1228,7 @@ public class GUIManager : MonoBehaviour {
 			
 			if(pause.HitTest(pos)){ currentUI = MainGUI.Pause;_managerAudio.PlayEffect(SoundEffect.Button); }
 			
-			else if(canLauchMissile && missile.HitTest(pos)){
+			else if(canLaunchMissile && missile.HitTest(pos)){
 				
 				float newTime = Time.time;
 				
