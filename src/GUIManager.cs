@@ -345,9 +345,9 @@ public class GUIManager : MonoBehaviour {
 				
 				ActivateChildren(restorationMenu, true);
 				
-				// j must be reset before RestoreLife starts, or the countdown would resume
+				// timerIndex must be reset before RestoreLife starts, or the countdown would resume
 				// part-way.
-				j = 0;
+				timerIndex = 0;
 			
 				counter.texture = timerImages[0];
 				
@@ -500,7 +500,7 @@ public class GUIManager : MonoBehaviour {
 	
 	Vector2 startPos, endPos;
 	
-	int i,j;
+	int charIndex,timerIndex;
 	
 	public JetControl player;
 	
@@ -689,9 +689,9 @@ public class GUIManager : MonoBehaviour {
 	/// </summary>
 	IEnumerator EditText(char[] text){
 		
-		if(canEdit && i < text.Length){
+		if(canEdit && charIndex < text.Length){
 			
-			descriptionText.text += text[i++];
+			descriptionText.text += text[charIndex++];
 			
 			yield return new WaitForSeconds(.02f);
 			
@@ -710,9 +710,9 @@ public class GUIManager : MonoBehaviour {
 	/// </summary>
 	IEnumerator RestoreLife(){
 		
-		if(j>=3){
+		if(timerIndex>=3){
 			
-			j = 0;
+			timerIndex = 0;
 			
 			restoredLife = true;
 			
@@ -724,9 +724,9 @@ public class GUIManager : MonoBehaviour {
 			
 		}
 		
-		else if(j < 3){
+		else if(timerIndex < 3){
 			
-			counter.texture = timerImages[j++];
+			counter.texture = timerImages[timerIndex++];
 			
 			yield return new WaitForSeconds(.7f);
 			
@@ -1134,8 +1134,8 @@ public class GUIManager : MonoBehaviour {
 				// also stops every other coroutine on this component, RestoreLife included.
 				StopAllCoroutines();
 				
-				// EditText reads the shared index i, so it must restart at 0 for the new text.
-				i=0;
+				// EditText reads the shared index charIndex, so it must restart at 0 for the new text.
+				charIndex=0;
 				
 				canEdit = true;
 				
