@@ -369,11 +369,11 @@ public class GameManager : MonoBehaviour
 	public void CreatePlayer()
 	{
 		
-		JetFighter enviFighter = (JetFighter)PlayerPrefs.GetInt("plane",0);
-		Debug.Log(enviFighter + "  Fighter  current "+currentFighter);
+		JetFighter savedFighter = (JetFighter)PlayerPrefs.GetInt("plane",0);
+		Debug.Log(savedFighter + "  Fighter  current "+currentFighter);
 		
 		// Same plane as before, so the existing instance is reused instead of loaded again.
-		if(player && enviFighter == currentFighter)
+		if(player && savedFighter == currentFighter)
 		{
 			//restore player properties from cache..
 			player.enabled = true;
@@ -384,20 +384,20 @@ public class GameManager : MonoBehaviour
 		
 		JetControl oldPlane =null;
 		
-		if(player && enviFighter != currentFighter)
+		if(player && savedFighter != currentFighter)
 		{
 			player.DestroyObject();
 			// The old plane is kept in oldPlane and destroyed only after the new one is wired into
 			// GUIManager and EnemyManager.
 			oldPlane = player;
 			player = null;
-			currentFighter = enviFighter;
+			currentFighter = savedFighter;
 			
 			Debug.Log("Destroyed....");
 		}
-		else if(!player || enviFighter != currentFighter)
+		else if(!player || savedFighter != currentFighter)
 		{
-			currentFighter = enviFighter;
+			currentFighter = savedFighter;
 		}
 		
 		//Destroy and instentiate player
@@ -410,8 +410,8 @@ public class GameManager : MonoBehaviour
 			Debug.Log("Instantiated....");
 			
 			// Random skin out of three, using the integer range 0 to 2.
-			int jet1Level = Random.Range(0,3);
-			switch(jet1Level)
+			int stealthSkin = Random.Range(0,3);
+			switch(stealthSkin)
 			{
 			case 0:
 				player.renderer.material = Resources.Load<Material>("StealthFighter_Diffuse");
@@ -435,8 +435,8 @@ public class GameManager : MonoBehaviour
 		case JetFighter.Bomber:
 			player = Instantiate(Resources.Load<JetControl>("Flyer")) as JetControl;
 			
-			int jet3Level = Random.Range(0,3);
-			switch(jet3Level)
+			int bomberSkin = Random.Range(0,3);
+			switch(bomberSkin)
 			{
 			case 0:
 				player.renderer.material = Resources.Load<Material>("flyer02");
