@@ -960,9 +960,7 @@ public class GUIManager : MonoBehaviour {
 	
 	void Update () {
 		
-		bool canDetect = false;
-		
-		canDetect = true;
+		bool canDetect = true;
 		
 		if (Application.platform == RuntimePlatform.Android){
 			
