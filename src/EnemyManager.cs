@@ -199,7 +199,7 @@ public class EnemyManager : MonoBehaviour
 	void OnGameStarted()
 	{
 		gamePaused = false;
-		StartCoroutine(SpawnEnemy());
+		StartCoroutine("SpawnEnemy");
 	}
 	
 	void OnGameStopped()
@@ -545,8 +545,8 @@ public class EnemyManager : MonoBehaviour
 	
 	IEnumerator SpawnEnemy()
 	{
-		// Spawns one enemy, waits, then starts a fresh copy of itself. The gamePaused check at
-		// entry is what ends the chain.
+		// Spawns one enemy, waits, then starts a fresh copy of itself by name. StopCoroutine by
+		// that name ends the chain, as does the gamePaused check at entry.
 		if(!gamePaused)
 		{
 		
@@ -595,7 +595,7 @@ public class EnemyManager : MonoBehaviour
 			
 		yield return new WaitForSeconds(nextInterval);
 			
-		StartCoroutine(SpawnEnemy());
+		StartCoroutine("SpawnEnemy");
 		}
 	}
 }

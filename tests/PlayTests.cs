@@ -176,7 +176,8 @@ public class PlayTests : GameTest
 		Assert.Equal(enemy, InFlight.Single().transform.position);
 		Tap("Resume");
 		Assert.Equal("JetFLying", Music);
-		Wait(1);
+		// Resuming starts the spawns anew, and the wait from before the pause sends no more.
+		Assert.Equal(2, CountSpawns(10.9f));
 		Assert.True(game.distance > distance);
 
 		Tap("pause", "Quit");

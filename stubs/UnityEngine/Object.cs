@@ -185,11 +185,10 @@ namespace UnityEngine
 			Run(new Routine { body = (IEnumerator)Method(methodName).Invoke(this, null), name = methodName });
 		}
 
-		// A compiler-made iterator's type is named after its method, so StopCoroutine(name) finds it however it was started.
+		// As in Unity, StopCoroutine(name) stops only the coroutines started by that name, not those started from an enumerator.
 		public void StartCoroutine(IEnumerator routine)
 		{
-			string type = routine.GetType().Name;
-			Run(new Routine { body = routine, name = type.StartsWith("<") ? type.Substring(1, type.IndexOf('>') - 1) : type });
+			Run(new Routine { body = routine });
 		}
 
 		void Run(Routine routine)
