@@ -337,6 +337,8 @@ public class GameManager : MonoBehaviour
 		platformOne.position = groundPos1;
 		platformTwo.position = groundPos2;
 		
+		// Unpaused first, as the health setter ignores writes while paused.
+		gamePaused = false;
 		health = 100;
 		totalDistance = 0.0f;
 		distance = 0;
@@ -355,7 +357,6 @@ public class GameManager : MonoBehaviour
 		
 		managerEnemy.level = 0;
 		this.enabled = true;
-		gamePaused = false;
 		blasting = false;
 		firing = false;
 		

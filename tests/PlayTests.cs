@@ -116,6 +116,7 @@ public class PlayTests : GameTest
 		Tap("play_again");
 		Assert.Equal(MainGUI.GameMenu, gui.currentUI);
 		Assert.Equal("3", game.textLife.text);
+		Assert.Equal("100", game.textHealth.text);
 		Assert.Single(InFlight);
 		// The next two come 4 or 5 s apart.
 		Assert.Equal(2, CountSpawns(10.9f));
