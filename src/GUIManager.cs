@@ -274,6 +274,8 @@ public class GUIManager : MonoBehaviour {
 			
 			case MainGUI.GameOver:
 				
+				canShowMovie = false;
+				
 				if(pauseMenu.activeSelf)
 					ActivateChildren(pauseMenu, false);
 				
@@ -307,8 +309,6 @@ public class GUIManager : MonoBehaviour {
 				}
 				
 				mainCamera.GetComponent<Skybox>().enabled = false;
-				
-				canShowMovie = false;
 				
 				GoogleMobileAdsPlugin.ShowBannerView();
 				
