@@ -155,13 +155,13 @@ public static class Scene
 		Touch(TouchPhase.Ended, rect.center, default);
 	}
 
-	/// <summary>A drag of one plane's width across the plane select: left (1) brings the next plane, right (-1) the one before.</summary>
-	public static void Swipe(int direction)
+	/// <summary>A drag across the plane select, of one plane's width at five moves: left (1) brings the next plane, right (-1) the one before.</summary>
+	public static void Swipe(int direction, int moves = 5)
 	{
 		Vector2 start = new Vector2(Width / 2, Height / 4), step = new Vector2(-45 * direction, 0);
 		Touch(TouchPhase.Began, start, default);
-		for (int i = 1; i <= 5; i++) Touch(TouchPhase.Moved, new Vector2(start.x + step.x * i, start.y), step);
-		Touch(TouchPhase.Ended, new Vector2(start.x + step.x * 5, start.y), default);
+		for (int i = 1; i <= moves; i++) Touch(TouchPhase.Moved, new Vector2(start.x + step.x * i, start.y), step);
+		Touch(TouchPhase.Ended, new Vector2(start.x + step.x * moves, start.y), default);
 	}
 
 	static void Touch(TouchPhase phase, Vector2 position, Vector2 delta)

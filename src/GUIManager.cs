@@ -978,6 +978,8 @@ public class GUIManager : MonoBehaviour {
 		
 		bool swipingToTheSide = false;
 		
+		bool released = false;
+		
 		float deltaDistance = 0;
 		
 		Vector3 currentPos = scrollBox.position;
@@ -1018,6 +1020,8 @@ public class GUIManager : MonoBehaviour {
 			case TouchPhase.Ended:
 				
 				Vector3 pos = touch.position;
+				
+				released = true;
 				
 				if(currentUI == MainGUI.SelectPlane){
 					
@@ -1083,15 +1087,17 @@ public class GUIManager : MonoBehaviour {
 				
 			}
 			
-			else if(currentPos.x > -.25f){
+			// The box position picks the page only on the frame the touch is released. Later
+			// frames keep the selection while the box moves to it.
+			else if(released && currentPos.x > -.25f){
 				page = 0;
 			}
 			
-			else if(currentPos.x > -.69f){
+			else if(released && currentPos.x > -.69f){
 				page = 1;
 			}
 			
-			else{
+			else if(released){
 				page = 2;
 			}
 			

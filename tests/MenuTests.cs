@@ -88,6 +88,12 @@ public class MenuTests : GameTest
 		Wait(1);
 		Assert.Equal("UNLIMITED BULLETS AND MISSILES", gui.descriptionText.text);
 		Assert.Equal(2, PlayerPrefs.GetInt("plane"));
+		// A short swipe that hardly moves the box still goes one plane back.
+		Scene.Swipe(-1, 2);
+		Wait(1);
+		Assert.Equal(1, PlayerPrefs.GetInt("plane"));
+		Scene.Swipe(1);
+		Wait(1);
 
 		Tap("SPlay");
 		Assert.Equal(MainGUI.PlaneAlert, gui.currentUI);
